@@ -170,7 +170,7 @@ public class GameController : MonoBehaviour
 
     void GameTimeScale()
     {
-
+        Time.timeScale += scaleinc;
 
     }
 
