@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -32,6 +33,7 @@ public static class Juego
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Motor.escenas["SampleScene"] = SampleScene;
+        Motor.escenas["Character"] = Character;
         Time.timeScale = 1;
         Motor.teclas.Clear();
         SceneManager.LoadScene(escena);
@@ -79,6 +81,10 @@ public static class Juego
 
     public static string Estado()
     {
+        var personaje = GameObject.Find("Character");
+        if (personaje != null)
+            return $"x={personaje.transform.position.x:0.00} y={personaje.transform.position.y:0.00} mira={personaje.transform.localScale.x} " +
+                $"suelo={typeof(BasicCharacterController2D).GetField("grounded", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(personaje.GetComponent<Character>())}";
         var control = GameObject.Find("GameCanvas").GetComponent<GameController>();
         var dino = GameObject.Find("Player").GetComponent<Dino>();
         var musica = control.GetComponent<AudioSource>();
@@ -134,6 +140,16 @@ public static class Juego
         Boton(Hijo("Resume", control.UIPause), "resume", 350, 300, control.ReturnToGame);
         Boton(Hijo("Menu", control.UIPause), "menu", 350, 250, control.ReturnToMenu);
         Boton(Hijo("Quit", control.UIPause), "quit", 350, 200, control.QuitGame);
+    }
+
+    static void Character()
+    {
+        var personaje = Cuerpo("Character", out var pies).AddComponent<Character>();
+        personaje.feets = pies;
+        personaje.groundLayer = 1 << CapaSuelo;
+        personaje.speed = 5;
+        personaje.jumpPower = 10;
+        personaje.jumpTime = 0.2f;
     }
 
     // el suelo, y un cuerpo sobre el con sus pies

@@ -12,6 +12,8 @@ public class Character : BasicCharacterController2D
     void Update()
     {
         base.Update();
+        Movimiento();
+        SaltoInicial();
     }
 
     void OnDrawGizmosSelected()
