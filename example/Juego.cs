@@ -116,7 +116,7 @@ public static class Juego
         var cactus = Obstaculo("Enemy", prefabs);
         var generador = new GameObject("Generator");
         generador.transform.position = new Vector3(9.5f, 0.5f);
-        generador.AddComponent<Generator>().obstaculos = new[] { cactus, Obstaculo("Objetivo", prefabs), cactus };
+        generador.AddComponent<Generator>().obstaculos = new[] { cactus, Obstaculo("Objetivo", prefabs), Obstaculo("Enemy", prefabs) };
 
         var canvas = new GameObject("GameCanvas");
         canvas.AddComponent<AudioSource>();

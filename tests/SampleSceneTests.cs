@@ -71,6 +71,10 @@ public class SampleSceneTests
         Assert.InRange(Assert.Single(nuevos).transform.position.x, 9f, 9.5f);
         Juego.Comando("wait 0.5");
         Assert.True(alto == null);
+        Prefab(2).name = "Ave";
+        for (int i = 0; i < 150; i++)
+            GameObject.Find("Generator").SendMessage("Generar");
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Enemy"), o => o.name == "Ave(Clone)");
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public enum GameState
 public class GameController : MonoBehaviour
 {
 
-    [Range(0, 0.1f)]
+    [Range(1, 10)]
     public float scaletime = 6f;
     public float scaleinc = 0.25f;
 

@@ -59,6 +59,7 @@ public class Generator : MonoBehaviour
             int index = Random.Range(0, obstaculos.Length);
 
             Instantiate(obstaculos[index], transform.position, Quaternion.identity);
+            lastR = 0;
 
 
 
@@ -69,6 +70,7 @@ public class Generator : MonoBehaviour
             int index = Random.Range(0, obstaculos.Length - 1);
 
             Instantiate(obstaculos[index], transform.position, Quaternion.identity);
+            lastR++;
 
 
         }
