@@ -5,7 +5,7 @@ public class Generator : MonoBehaviour
 
     public GameObject[] obstaculos;
 
-    GameObject control2;
+    GameObject control;
 
     float maxtime;
     float currentime;
@@ -89,9 +89,9 @@ public class Generator : MonoBehaviour
 
     bool Check()
     {
-        control2 = GameObject.Find("GameCanvas");
+        control = GameObject.Find("GameCanvas");
 
-        return control2.GetComponent<GameController>().jugando;
+        return control.GetComponent<GameController>().jugando;
     }
 
 }
