@@ -160,10 +160,10 @@ public class Dino : MonoBehaviour
 
     }
 
-    void SaveScore(int curren)
+    void SaveScore(int current)
     {
 
-        PlayerPrefs.SetInt("Record", curren);
+        PlayerPrefs.SetInt("Record", current);
     }
 
     public void ResetRecord()
